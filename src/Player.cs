@@ -253,6 +253,7 @@ public class Player : Photon.MonoBehaviour {
 
     [RPC]
     public void SpawnPlayer() {
+        mySpawnPos = playerSpawnPositions[0];
         GetComponent<NetworkCharacter>().positionToSet = GameObject.Find(playerSpawnPositions[0]).transform.position;
         GetComponent<NetworkCharacter>().setPosition = true;
     }

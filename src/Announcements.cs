@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Announcements : MonoBehaviour {
+    public Texture[] turnTextures;
+
+    public void UpdateTextureForTurnNumber(int turnNumber) {
+        GetComponent<GUITexture>().texture = turnTextures[turnNumber];
+    }
+}

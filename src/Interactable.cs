@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Interactable : MonoBehaviour {
+    public bool isTrap;
+    public int trappedTurn;
+}
