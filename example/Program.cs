@@ -57,6 +57,7 @@ public static class Scene {
         Camera camera = Place(new GameObject("Camera"), 0, 10, 0).AddComponent<Camera>();
         camera.transform.parent = master.transform;
         camera.backgroundColor = new Color(0.5f, 0.7f, 1);
+        camera.enabled = false;
         master.AddComponent<PhotonView>();
         master.AddComponent<NetworkCharacter>();
         Player player = master.AddComponent<Player>();
@@ -99,7 +100,7 @@ public static class Scene {
     static GameObject Announcement(string phase) {
         GameObject prefab = Prefab(phase + "Announcement");
         Texture[] textures = { new Texture { name = phase + " 1" }, new Texture { name = phase + " 2" } };
-        prefab.AddComponent<GUITexture>().texture = textures[0];
+        prefab.AddComponent<GUITexture>().texture = phase == "Day" ? textures[0] : null;
         prefab.AddComponent<Announcements>().turnTextures = textures;
         return prefab;
     }
@@ -136,7 +137,7 @@ public static class Program {
         }
     }
 
-    static void Click(string tile) {
+    public static void Click(string tile) {
         Vector3 position = GameObject.Find(tile).transform.position;
         Input.mousePosition = new Vector3(position.x, position.z, 0);
         Engine.Press(KeyCode.Mouse0);

@@ -165,7 +165,7 @@ namespace UnityEngine {
     }
 
     public class AudioSource : Behaviour {
-        public bool loop, isPlaying;
+        public bool loop;
         public AudioClip clip;
         public List<AudioClip> playedOneShot = new List<AudioClip>();
         float level = 1;
@@ -175,9 +175,7 @@ namespace UnityEngine {
             set { level = System.Math.Clamp(value, 0, 1); }
         }
 
-        public void Play() {
-            isPlaying = true;
-        }
+        public void Play() { }
 
         public void PlayOneShot(AudioClip clip) {
             playedOneShot.Add(clip);
