@@ -71,11 +71,15 @@ public class Player : Photon.MonoBehaviour {
         daySource = gameObject.AddComponent<AudioSource>();
         daySource.loop = true;
         daySource.clip = mansionDay;
-        daySource.Play();
+        if(photonView.isMine) {
+            daySource.Play();
+        }
         nightSource = gameObject.AddComponent<AudioSource>();
         nightSource.loop = true;
         nightSource.clip = mansionNight;
-        nightSource.Play();
+        if(photonView.isMine) {
+            nightSource.Play();
+        }
     }
     
     void Start () {
@@ -311,7 +315,7 @@ public class Player : Photon.MonoBehaviour {
     #region private RPC functions
     [RPC]
     public void SetTrapObjects(string intString) {
-        if(GameObject.Find(intString).transform.gameObject != null) {
+        if(GameObject.Find(intString) != null) {
             GameObject.Find(intString).transform.gameObject.GetComponent<Interactable>().isTrap = true;
             GameObject.Find(intString).transform.gameObject.GetComponent<Interactable>().trappedTurn = GameObject.Find("GameManager(Clone)").GetComponent<TurnSystem>().turnNumber;
         }
@@ -319,7 +323,7 @@ public class Player : Photon.MonoBehaviour {
 
     [RPC]
     public void RemoveTrapObjects(string intString) {
-        if(GameObject.Find(intString).transform.gameObject != null) {
+        if(GameObject.Find(intString) != null) {
             GameObject.Find(intString).transform.gameObject.GetComponent<Interactable>().isTrap = false;
         }
     }
@@ -336,7 +340,7 @@ public class Player : Photon.MonoBehaviour {
     #region private RPC functions
     [RPC]
     public void UpdatePlayerListOnClients(string intString) {
-        if(GameObject.Find(intString).transform.gameObject != null) {
+        if(GameObject.Find(intString) != null) {
             listOfPlayers.Add(GameObject.Find(intString).transform.gameObject);
         }
     }

@@ -175,7 +175,11 @@ namespace UnityEngine {
             set { level = System.Math.Clamp(value, 0, 1); }
         }
 
-        public void Play() { }
+        public bool isPlaying;
+
+        public void Play() {
+            isPlaying = true;
+        }
 
         public void PlayOneShot(AudioClip clip) {
             playedOneShot.Add(clip);

@@ -128,7 +128,7 @@ public class PlayerTests {
     }
 
     [Fact]
-    public void OnlyTheLocalPlayersCameraIsEnabled() {
+    public void OnlyTheLocalPlayersCameraAndMusicAreOn() {
         Player player = Scene.Build();
         player.gameObject.SetActive(false);
         player.photonView.isMine = false;
@@ -136,5 +136,7 @@ public class PlayerTests {
         other.SetActive(true);
         Assert.True(player.transform.Find("Camera").GetComponent<Camera>().enabled);
         Assert.False(other.transform.Find("Camera").GetComponent<Camera>().enabled);
+        Assert.True(Source(player, "daySource").isPlaying && Source(player, "nightSource").isPlaying);
+        Assert.False(Source(other.GetComponent<Player>(), "daySource").isPlaying || Source(other.GetComponent<Player>(), "nightSource").isPlaying);
     }
 }
