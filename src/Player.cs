@@ -178,8 +178,7 @@ public class Player : Photon.MonoBehaviour {
     }
 
     public void CallTurnUpdate(string correctTurnTime) {
-        string temp = correctTurnTime;
-        myPhotonView.RPC ("UpdateTurnInformation", PhotonTargets.All, temp);
+        myPhotonView.RPC ("UpdateTurnInformation", PhotonTargets.All, correctTurnTime);
     }
 
     [RPC]
@@ -271,7 +270,6 @@ public class Player : Photon.MonoBehaviour {
     
 
     public void CallRemoveNoteFromObject(GameObject interactable) {
-        GameObject temp = interactable;
         string idString = interactable.name;
 
         myPhotonView.RPC ("RemoveNoteFromObjects", PhotonTargets.OthersBuffered, idString);
@@ -294,7 +292,6 @@ public class Player : Photon.MonoBehaviour {
     public void SetTrapObject(GameObject interactable) {
         if(turnTime != TurnElements.Day && canTrap) {
             SetTrapHighlight(interactable);
-            GameObject temp = interactable;
             string idString = interactable.name;
         
             myPhotonView.RPC ("SetTrapObjects", PhotonTargets.AllBuffered, idString);
@@ -305,7 +302,6 @@ public class Player : Photon.MonoBehaviour {
     public void RemoveTrapObject(GameObject interactable) {
         if(turnTime != TurnElements.Day) {
             StopTrapHighlight(interactable);
-            GameObject temp = interactable;
             string idString = interactable.name;
 
             myPhotonView.RPC ("RemoveTrapObjects", PhotonTargets.AllBuffered, idString);
@@ -331,7 +327,6 @@ public class Player : Photon.MonoBehaviour {
 
     #region Add Players to Lists
     public void UpdatePlayerList(GameObject _player) {
-        GameObject temp = _player;
         string idString = _player.name;
 
         myPhotonView.RPC ("UpdatePlayerListOnClients", PhotonTargets.AllBuffered, idString);
