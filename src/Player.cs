@@ -99,10 +99,10 @@ public class Player : Photon.MonoBehaviour {
         if(turnTime == TurnElements.Night) {
             if(Input.GetKeyDown(KeyCode.Mouse0)) {
                 Debug.Log ("Mouse Down");
-                GameObject temp = GetTileObject();
-                if(inRangeTiles.Contains(temp)) {
+                GameObject clickedTile = GetTileObject();
+                if(inRangeTiles.Contains(clickedTile)) {
                     startPos = transform.position;
-                    goalPos = new Vector3(temp.transform.position.x, temp.transform.position.y + yOffset, temp.transform.position.z);
+                    goalPos = new Vector3(clickedTile.transform.position.x, clickedTile.transform.position.y + yOffset, clickedTile.transform.position.z);
                 }
             }
             float step = smoothingSpeed * Time.deltaTime;
@@ -160,8 +160,8 @@ public class Player : Photon.MonoBehaviour {
         dayMusic = true;
 
         lastPos = transform.position;
-        Vector3 tempPos = GameObject.Find(mySpawnPos).transform.position;
-        transform.position = new Vector3(tempPos.x, tempPos.y + yOffset, tempPos.z);
+        Vector3 spawnPos = GameObject.Find(mySpawnPos).transform.position;
+        transform.position = new Vector3(spawnPos.x, spawnPos.y + yOffset, spawnPos.z);
         nightObj.SetActive(false);
         dayObj.SetActive(true);
         dayObj.GetComponent<Announcements>().UpdateTextureForTurnNumber(GameObject.Find("GameManager(Clone)").GetComponent<TurnSystem>().turnNumber);
@@ -206,7 +206,7 @@ public class Player : Photon.MonoBehaviour {
     }
 
     GameObject GetTileObject() {
-        GameObject temp = null;
+        GameObject tile = null;
 
         Camera mySceneCam = transform.FindChild("Camera").GetComponent<Camera>();
         
@@ -214,10 +214,10 @@ public class Player : Photon.MonoBehaviour {
         Ray ray = mySceneCam.ScreenPointToRay(Input.mousePosition);
         if(Physics.Raycast(ray, out hit, 1000)) {
             if(hit.collider.tag == "Tile") {
-                temp = hit.transform.gameObject;
+                tile = hit.transform.gameObject;
             }
         }
-        return temp;
+        return tile;
     }
 
     void CastForHighlighting() {
@@ -246,9 +246,9 @@ public class Player : Photon.MonoBehaviour {
     List<GameObject> CheckRangeOfTiles() {
         List<GameObject> returnList = new List<GameObject>();
 
-        Collider[] temp = Physics.OverlapSphere(transform.position, moveRange, tileLayer);
-        foreach(Collider tempThree in temp) {
-            returnList.Add(tempThree.transform.gameObject);
+        Collider[] tileColliders = Physics.OverlapSphere(transform.position, moveRange, tileLayer);
+        foreach(Collider tileCollider in tileColliders) {
+            returnList.Add(tileCollider.transform.gameObject);
         }
 
         return returnList;
@@ -277,15 +277,15 @@ public class Player : Photon.MonoBehaviour {
 
     #region private RPC functions
     [RPC]
-    public void RemoveNoteFromObjects(string intString) {
-        GameObject tempThree = null;
-        Transform note = GameObject.Find(intString).transform.FindChild("Note");
+    public void RemoveNoteFromObjects(string idString) {
+        GameObject noteObject = null;
+        Transform note = GameObject.Find(idString).transform.FindChild("Note");
         if(note != null)
         {
-            tempThree = note.gameObject;
+            noteObject = note.gameObject;
         }
 
-        Destroy(tempThree);
+        Destroy(noteObject);
     }
     #endregion
 
@@ -310,17 +310,17 @@ public class Player : Photon.MonoBehaviour {
 
     #region private RPC functions
     [RPC]
-    public void SetTrapObjects(string intString) {
-        if(GameObject.Find(intString) != null) {
-            GameObject.Find(intString).transform.gameObject.GetComponent<Interactable>().isTrap = true;
-            GameObject.Find(intString).transform.gameObject.GetComponent<Interactable>().trappedTurn = GameObject.Find("GameManager(Clone)").GetComponent<TurnSystem>().turnNumber;
+    public void SetTrapObjects(string idString) {
+        if(GameObject.Find(idString) != null) {
+            GameObject.Find(idString).transform.gameObject.GetComponent<Interactable>().isTrap = true;
+            GameObject.Find(idString).transform.gameObject.GetComponent<Interactable>().trappedTurn = GameObject.Find("GameManager(Clone)").GetComponent<TurnSystem>().turnNumber;
         }
     }
 
     [RPC]
-    public void RemoveTrapObjects(string intString) {
-        if(GameObject.Find(intString) != null) {
-            GameObject.Find(intString).transform.gameObject.GetComponent<Interactable>().isTrap = false;
+    public void RemoveTrapObjects(string idString) {
+        if(GameObject.Find(idString) != null) {
+            GameObject.Find(idString).transform.gameObject.GetComponent<Interactable>().isTrap = false;
         }
     }
     #endregion
@@ -334,9 +334,9 @@ public class Player : Photon.MonoBehaviour {
 
     #region private RPC functions
     [RPC]
-    public void UpdatePlayerListOnClients(string intString) {
-        if(GameObject.Find(intString) != null) {
-            listOfPlayers.Add(GameObject.Find(intString).transform.gameObject);
+    public void UpdatePlayerListOnClients(string idString) {
+        if(GameObject.Find(idString) != null) {
+            listOfPlayers.Add(GameObject.Find(idString).transform.gameObject);
         }
     }
     #endregion
