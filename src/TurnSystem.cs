@@ -60,13 +60,13 @@ public class TurnSystem : MonoBehaviour {
             }
 
             switch(currentTurnElement) {
-                case 0: {
+                case (int)CorrectTurnElements.Day: {
                         correctTurnTime = CorrectTurnElements.Day;
                         BeginDayPhase();
                         UpdateTurnText();
                         break;
                     }
-                case 1: {
+                case (int)CorrectTurnElements.Night: {
                         correctTurnTime = CorrectTurnElements.Night;
                         BeginNightPhase();
                         UpdateTurnText();
