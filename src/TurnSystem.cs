@@ -79,11 +79,11 @@ public class TurnSystem : MonoBehaviour {
 
     void UpdateTurnText() {
         if(day) {
-            turnText.GetComponent<GUIText>().text = "Day " + ((turnNumber + 1));
+            turnText.GetComponent<GUIText>().text = "Day " + (turnNumber + 1);
             statusText.GetComponent<GUIText>().text = "Meet with Players";
         }
         else {
-            turnText.GetComponent<GUIText>().text = "Night " + ((turnNumber + 1));
+            turnText.GetComponent<GUIText>().text = "Night " + (turnNumber + 1);
             if(GameObject.Find("MasterClient").GetComponent<Player>().playerType == Player.PlayerType.Betrayer) {
                 statusText.GetComponent<GUIText>().text = "Set Traps";
             }
